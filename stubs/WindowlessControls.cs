@@ -251,6 +251,10 @@ namespace WindowlessControls
             e.Control.BringToFront();
         }
 
+        /// <summary>
+        /// A transparent child shows its parent's background, not the siblings under it, so the
+        /// images are drawn here too.
+        /// </summary>
         protected override void OnPaintBackground(PaintEventArgs e)
         {
             base.OnPaintBackground(e);
