@@ -197,19 +197,19 @@ namespace WindowlessControls
         {
             int limit = WrapStyle == WrapStyle.ControlWidth ? width : int.MaxValue;
             int rowStart = 0, rowWidth = 0, rowHeight = 0, top = 0, widest = 0;
+            Size[] sizes = new Size[Controls.Count + 1];
 
             for (int i = 0; i <= Controls.Count; ++i)
             {
-                Size size = i < Controls.Count ? Measure(Controls[i], width) : Size.Empty;
+                Size size = sizes[i] = i < Controls.Count ? Measure(Controls[i], width) : Size.Empty;
 
                 if (i == Controls.Count || (rowWidth > 0 && rowWidth + size.Width > limit))
                 {
                     // The row is complete, so its height is known for the vertical alignments.
                     for (int left = 0; place && rowStart < i; ++rowStart)
                     {
-                        int childWidth = Measure(Controls[rowStart], width).Width;
-                        Place(Controls[rowStart], new Rectangle(left, top, childWidth, rowHeight));
-                        left += childWidth;
+                        Place(Controls[rowStart], new Rectangle(left, top, sizes[rowStart].Width, rowHeight));
+                        left += sizes[rowStart].Width;
                     }
                     rowStart = i;
                     widest = Math.Max(widest, rowWidth);
