@@ -344,6 +344,7 @@ namespace Klaxon.VGA
                 Snooze = form.Snooze;
                 Delay = form.Delay;
                 Expire = form.Expire;
+                form.Dispose();
             }
         }
 
