@@ -271,16 +271,11 @@ namespace Klaxon.VGA
 
             ContentHost.Control.Controls.Add(numerals);
 
-            ImageButton sbutton = mySoundButton;
-            CheckBoxControlBase pbutton = myPlayButton;
-            CheckBoxControlBase ebutton = myEnabledButton;
-            ImageButton zbutton = mySettingsButton;
-
             // A single layout instance is shared by all four menu bar buttons. Their order in the
             // bar is the order of the Add calls below.
             DockLayout layout = new DockLayout(new LayoutMeasurement(0.0), System.Windows.Forms.DockStyle.Left);
-            zbutton.Layout = layout;
-            sbutton.Layout = pbutton.Layout = ebutton.Layout = layout;
+            mySettingsButton.Layout = layout;
+            mySoundButton.Layout = myPlayButton.Layout = myEnabledButton.Layout = layout;
 
             MenuBar.Controls.Add(mySoundButton);
 
