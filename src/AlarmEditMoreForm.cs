@@ -54,37 +54,37 @@ namespace Klaxon.VGA
             StackPanel panel = new StackPanel();
             panel.HorizontalAlignment = HorizontalAlignment.Center;
 
-            WrapPanel buffer = new WrapPanel();
+            WrapPanel row = new WrapPanel();
             // Each row is right-aligned so the number controls line up along one edge whatever the
             // label width.
-            buffer.HorizontalAlignment = HorizontalAlignment.Right;
-            buffer.Controls.Add(new WindowlessLabel("SNOOZE (MIN)", KlaxonVGAResources.LargeFont, new Thickness(0, 20, 0, 20), KlaxonVGAResources.ForeColor)
+            row.HorizontalAlignment = HorizontalAlignment.Right;
+            row.Controls.Add(new WindowlessLabel("SNOOZE (MIN)", KlaxonVGAResources.LargeFont, new Thickness(0, 20, 0, 20), KlaxonVGAResources.ForeColor)
             {
                 VerticalAlignment = VerticalAlignment.Center
             });
-            buffer.Controls.Add(mySnooze);
+            row.Controls.Add(mySnooze);
 
-            panel.Controls.Add(buffer);
+            panel.Controls.Add(row);
 
-            buffer = new WrapPanel();
-            buffer.HorizontalAlignment = HorizontalAlignment.Right;
-            buffer.Controls.Add(new WindowlessLabel("EXPIRE (MIN)", KlaxonVGAResources.LargeFont, new Thickness(0, 20, 0, 20), KlaxonVGAResources.ForeColor)
+            row = new WrapPanel();
+            row.HorizontalAlignment = HorizontalAlignment.Right;
+            row.Controls.Add(new WindowlessLabel("EXPIRE (MIN)", KlaxonVGAResources.LargeFont, new Thickness(0, 20, 0, 20), KlaxonVGAResources.ForeColor)
             {
                 VerticalAlignment = VerticalAlignment.Center
             });
-            buffer.Controls.Add(myExpire);
+            row.Controls.Add(myExpire);
 
-            panel.Controls.Add(buffer);
+            panel.Controls.Add(row);
 
-            buffer = new WrapPanel();
-            buffer.HorizontalAlignment = HorizontalAlignment.Right;
-            buffer.Controls.Add(new WindowlessLabel("DELAY (SEC)", KlaxonVGAResources.LargeFont, new Thickness(0, 20, 0, 20), KlaxonVGAResources.ForeColor)
+            row = new WrapPanel();
+            row.HorizontalAlignment = HorizontalAlignment.Right;
+            row.Controls.Add(new WindowlessLabel("DELAY (SEC)", KlaxonVGAResources.LargeFont, new Thickness(0, 20, 0, 20), KlaxonVGAResources.ForeColor)
             {
                 VerticalAlignment = VerticalAlignment.Center
             });
-            buffer.Controls.Add(myDelay);
+            row.Controls.Add(myDelay);
 
-            panel.Controls.Add(buffer);
+            panel.Controls.Add(row);
 
             ContentHost.Control.Controls.Add(panel);
         }
